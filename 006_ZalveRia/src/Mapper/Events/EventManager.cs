@@ -1,0 +1,108 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ZalveRia.Mapper.Commands;
+using System.Reflection;
+using ZalveRia.Utils;
+using ZalveRia.Aspect;
+
+namespace ZalveRia.Mapper.Events
+{
+    public class EventManager
+    {
+        public static EventManager Bus;
+
+        /// <summary>
+        /// Scans every assembly already loaded when the type is first used. Handlers in assemblies
+        /// loaded later are never registered, and GetTypes can throw on an assembly that fails to
+        /// load.
+        /// </summary>
+        static EventManager()
+        {
+            Bus = Define();
+            foreach (Assembly A in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                foreach (Type T in A.GetTypes())
+                {
+                    // Skips types in the ASP namespace.
+                    if (T.Namespace == "ASP")
+                        continue;
+
+                    #region 启用AOP机制自动注册切面Handler
+                    foreach (MethodInfo M in T.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
+                    {
+                        var attrs = M.GetCustomAttributes(typeof(HandlerAttribute), false);
+                        if (attrs == null || attrs.Length <= 0)
+                            continue;
+
+                        // Only the first attribute is used, so one method registers for a single
+                        // command.
+                        var attr = attrs[0] as HandlerAttribute;
+                        Bus.On(attr.CommandName, TypeConverter.CreateDelegate(M));
+                    }
+                    #endregion
+                }
+            }
+        }
+
+        private Dictionary<string, List<Delegate>> eventHandlers = new Dictionary<string, List<Delegate>>();
+
+        private EventManager()
+        { }
+
+        public static EventManager Define()
+        {
+            return new EventManager();
+        }
+
+        /// <summary>
+        /// Adding a handler twice makes it run twice. The lock guards writers only: Send and
+        /// GetHandlers read without it.
+        /// </summary>
+        public void On(string commandName, Delegate commandHandler)
+        {
+            lock (this.eventHandlers)
+            {
+                if (!this.eventHandlers.Keys.Contains(commandName))
+                    this.eventHandlers.Add(commandName, new List<Delegate>());
+
+                this.eventHandlers[commandName].Add(commandHandler);
+            }
+        }
+
+        public List<Delegate> GetHandlers(string commandName)
+        {
+            List<Delegate> handlers;
+            this.eventHandlers.TryGetValue(commandName, out handlers);
+            // An unknown command gives a fresh empty list, so changes to that list are not kept.
+            return handlers ?? new List<Delegate>();
+        }
+
+        public bool HasHandler(string commandName)
+        {
+            return this.eventHandlers.ContainsKey(commandName);
+        }
+
+        public void Send(ICommand command)
+        {
+            if (!this.eventHandlers.Keys.Contains(command.CommandName))
+                return;
+
+            this.eventHandlers[command.CommandName].ForEach(
+                (Delegate d) =>
+                {
+                    if (command.CommandType == CommandType.Sync)
+                    {
+                        // Sync exceptions reach the sender wrapped in TargetInvocationException
+                        // and stop the rest of the handlers.
+                        d.DynamicInvoke(command);
+                        return;
+                    }
+                    // Delegate BeginInvoke queues the work on the thread pool. With no EndInvoke,
+                    // any exception from the handler is lost.
+                    new Action<ICommand>((ICommand cmd) => d.DynamicInvoke(command)).BeginInvoke(command, null, null);
+                }
+                );
+        }
+    }
+}
