@@ -56,8 +56,8 @@ namespace TorriFen.Domain
         {
             // These two deletes run outside a transaction, so a failure between them can leave
             // posts without their topic.
-            this.topicBO.Detete(new TopicInfo() { ID = id });
-            this.postBO.Detete(new TopicPostInfo() { TopicID = id });
+            this.topicBO.Delete(new TopicInfo() { ID = id });
+            this.postBO.Delete(new TopicPostInfo() { TopicID = id });
         }
         public bool Update(int id,PostTopicDTO dto)
         {

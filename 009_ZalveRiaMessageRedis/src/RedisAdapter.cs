@@ -46,7 +46,7 @@ namespace ZalveRia.Message.Redis
         {
             get
             {
-                return EMessageProviderType.ServiceStack_Redis;
+                return EMessageProviderType.Redis;
             }
         }
 

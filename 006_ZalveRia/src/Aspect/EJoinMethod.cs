@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ZalveRia.Utils;
-using ZalveRia.DefaultMapping;
-using ZalveRia.AspectMapping;
 
 namespace ZalveRia.Aspect
 {

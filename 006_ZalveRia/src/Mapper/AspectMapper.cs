@@ -6,6 +6,7 @@ using ZalveRia.Data;
 using ZalveRia.Data.Parser;
 using ZalveRia.Aspect.Definition;
 using ZalveRia.Mapper.Base;
+using ZalveRia.Mapper.Events;
 using ZalveRia.CQRS;
 using ZalveRia.CQRS.Subscriber;
 using ZalveRia.CQRS.Publisher;
@@ -132,7 +133,7 @@ namespace ZalveRia.Mapper
                 eventBus.Send(eError);
 
                 // 如果错误未捕获，进行重新抛出
-                if (!eventBus.HasHandler(MapperEvent.EntityCreate.ToString()))
+                if (!eventBus.HasHandler("AfterThrowingCommand_" + MapperEvent.EntityCreate))
                 {
                     throw;
                 }
@@ -178,7 +179,7 @@ namespace ZalveRia.Mapper
                 eventBus.Send(eError);
 
                 // 如果错误未捕获，进行重新抛出
-                if (!eventBus.HasHandler(MapperEvent.EntityCreate.ToString()))
+                if (!eventBus.HasHandler("AfterThrowingCommand_" + MapperEvent.EntityUpdate))
                 {
                     throw;
                 }
@@ -222,7 +223,7 @@ namespace ZalveRia.Mapper
                 eventBus.Send(eError);
 
                 // 如果错误未捕获，进行重新抛出
-                if (!eventBus.HasHandler(MapperEvent.EntityCreate.ToString()))
+                if (!eventBus.HasHandler("AfterThrowingCommand_" + MapperEvent.EntityDelete))
                 {
                     throw;
                 }

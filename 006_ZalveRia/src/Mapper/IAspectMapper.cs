@@ -3,6 +3,7 @@ using System;
 using ZalveRia.CQRS.Publisher;
 using ZalveRia.Mapper;
 using ZalveRia.Mapper.Base;
+using ZalveRia.Mapper.Events;
 
 
 namespace ZalveRia.Mapper

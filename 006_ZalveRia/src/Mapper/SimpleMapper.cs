@@ -29,6 +29,16 @@ namespace ZalveRia.Mapper
         /// <summary>
         /// 初始化简单对象映射器
         /// </summary>
+        /// <param name="primaryFields">主键属性名</param>
+        protected internal SimpleMapper(string[] primaryFields)
+            : base(default(T), new EntityDefinitionRule { PrimaryFields = primaryFields })
+        {
+
+        }
+
+        /// <summary>
+        /// 初始化简单对象映射器
+        /// </summary>
         /// <param name="targetEntity">指定一个映射实体</param>
         protected internal SimpleMapper(T targetEntity, IEntityDefinitionRule definitionRule)
             : base(targetEntity, definitionRule)

@@ -10,9 +10,9 @@ namespace ZalveRia.Utils
 
         static ConfigManager()
         {
-            // CodeBase is a file URI; dropping the first 8 characters strips the scheme prefix to
-            // get a local path for the library's own config file.
-            string configFilePath = Assembly.GetExecutingAssembly().CodeBase.Substring(8);
+            // The assembly's own file path; OpenExeConfiguration adds ".config" to find the
+            // library's own config file beside it.
+            string configFilePath = Assembly.GetExecutingAssembly().Location;
             config = ConfigurationManager.OpenExeConfiguration(configFilePath);
         }
 

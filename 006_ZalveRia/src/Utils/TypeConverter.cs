@@ -9,7 +9,7 @@ using ZalveRia.Aspect.Definition;
 
 namespace ZalveRia.Utils
 {
-    internal abstract class TypeConverter
+    internal static class TypeConverter
     {
         internal static T GetEntity<T>(DataRow dr) where T : new()
         {
@@ -42,7 +42,7 @@ namespace ZalveRia.Utils
             return (T)entity;
         }
 
-        internal static List<T> GetEntityList<T>(DataTable dt) where T : new()
+        internal static List<T> GetEntityList<T>(this DataTable dt) where T : new()
         {
             List<T> l = new List<T>();
             foreach (DataRow dr in dt.Rows)
@@ -77,7 +77,7 @@ namespace ZalveRia.Utils
             return (T)entity;
         }
 
-        internal static List<T> GetEntityList<T>(DataTable dt, IMapper mapper) where T : new()
+        internal static List<T> GetEntityList<T>(this DataTable dt, IMapper mapper) where T : new()
         {
             List<T> l = new List<T>();
             foreach (DataRow dr in dt.Rows)

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ZalveRia.Mapper.Commands;
 using System.Reflection;
+using System.Threading.Tasks;
 using ZalveRia.Utils;
 using ZalveRia.Aspect;
 
@@ -98,9 +99,9 @@ namespace ZalveRia.Mapper.Events
                         d.DynamicInvoke(command);
                         return;
                     }
-                    // Delegate BeginInvoke queues the work on the thread pool. With no EndInvoke,
-                    // any exception from the handler is lost.
-                    new Action<ICommand>((ICommand cmd) => d.DynamicInvoke(command)).BeginInvoke(command, null, null);
+                    // Task.Run queues the work on the thread pool without waiting for it, so any
+                    // exception from the handler is lost.
+                    Task.Run(() => d.DynamicInvoke(command));
                 }
                 );
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading.Tasks;
 
 using ZalveRia.CQRS.Publisher;
 using ZalveRia.CQRS.Subscriber;
@@ -31,7 +32,7 @@ namespace ZalveRia.CQRS.Subscriber.Generic
             }
             else
             {
-                ((Action<T>)(handlerItem.CallbackFunc)).BeginInvoke((T)message, null, null);
+                Task.Run(() => ((Action<T>)(handlerItem.CallbackFunc))((T)message));
             }
         }
     }

@@ -1,0 +1,8 @@
+-- MariaDB / MySQL tables of every job: the TorriFen forum and the CRUD benchmarks.
+create table if not exists Topic (ID int not null auto_increment primary key, Title varchar(200), Posts int, FirstPostUser varchar(50), FirstPostUserID int, FirstPostTime datetime, LastPostUser varchar(50), LastPostUserID int, LastPostTime datetime, Views int) default charset=utf8mb4;
+create table if not exists TopicPost (ID int not null auto_increment primary key, Title varchar(200), Content text, Floor int, PostUser varchar(50), PostUserID int, PostTime datetime, TopicID int, key IX_TopicPost_TopicID (TopicID)) default charset=utf8mb4;
+create table if not exists Product (code varchar(50) not null primary key, name varchar(100)) default charset=utf8mb4;
+create table if not exists Customer (id char(36) not null primary key, code varchar(50), name varchar(100), city varchar(100), deletionmark tinyint(1), relatedduration int) default charset=utf8mb4;
+create table if not exists Orders (orderid char(36) not null primary key, orderno varchar(50), orderdate datetime, customer char(36), agent char(36), remark varchar(200), amount decimal(18,2), createdby varchar(50), createddatetime datetime) default charset=utf8mb4;
+create table if not exists OrderItem (itemid char(36) not null primary key, orderid char(36), product varchar(50), quantity decimal(18,2), price decimal(18,2), amount decimal(18,2), key IX_OrderItem_orderid (orderid)) default charset=utf8mb4;
+create table if not exists ItemDetail (detailid char(36) not null primary key, orderitem char(36), remark varchar(200), key IX_ItemDetail_orderitem (orderitem)) default charset=utf8mb4;
