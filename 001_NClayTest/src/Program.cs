@@ -4,7 +4,8 @@ using System.Linq;
 using NClay.Data;
 using NClay.Data.Expressions;
 using Test.Model;
-using Test.Model.Mapping;
+using NClay.Model;
+using NClay.Model.Mapping;
 
 namespace NClayTest
 {

@@ -4,7 +4,7 @@ using System.Linq;
 using NClay.Data.Expressions;
 using NClay.Data;
 using NClay.Model;
-using NClay.Model.Mapping.DB;
+using NClay.Model.Mapping;
 
 namespace NClayTest
 {
