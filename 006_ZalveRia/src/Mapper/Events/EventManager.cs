@@ -15,33 +15,39 @@ namespace ZalveRia.Mapper.Events
 
         /// <summary>
         /// Scans every assembly already loaded when the type is first used. Handlers in assemblies
-        /// loaded later are never registered, and GetTypes can throw on an assembly that fails to
-        /// load.
+        /// loaded later are never registered, and an assembly whose types or attributes cannot all
+        /// be loaded is skipped.
         /// </summary>
         static EventManager()
         {
             Bus = Define();
             foreach (Assembly A in AppDomain.CurrentDomain.GetAssemblies())
             {
-                foreach (Type T in A.GetTypes())
+                try
                 {
-                    // Skips types in the ASP namespace.
-                    if (T.Namespace == "ASP")
-                        continue;
-
-                    #region 启用AOP机制自动注册切面Handler
-                    foreach (MethodInfo M in T.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
+                    foreach (Type T in A.GetTypes())
                     {
-                        var attrs = M.GetCustomAttributes(typeof(HandlerAttribute), false);
-                        if (attrs == null || attrs.Length <= 0)
+                        // Skips types in the ASP namespace.
+                        if (T.Namespace == "ASP")
                             continue;
 
-                        // Only the first attribute is used, so one method registers for a single
-                        // command.
-                        var attr = attrs[0] as HandlerAttribute;
-                        Bus.On(attr.CommandName, TypeConverter.CreateDelegate(M));
+                        #region 启用AOP机制自动注册切面Handler
+                        foreach (MethodInfo M in T.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
+                        {
+                            var attrs = M.GetCustomAttributes(typeof(HandlerAttribute), false);
+                            if (attrs == null || attrs.Length <= 0)
+                                continue;
+
+                            // Only the first attribute is used, so one method registers for a single
+                            // command.
+                            var attr = attrs[0] as HandlerAttribute;
+                            Bus.On(attr.CommandName, TypeConverter.CreateDelegate(M));
+                        }
+                        #endregion
                     }
-                    #endregion
+                }
+                catch (Exception e) when (e is TypeLoadException || e is ReflectionTypeLoadException || e is System.IO.FileNotFoundException)
+                {
                 }
             }
         }
