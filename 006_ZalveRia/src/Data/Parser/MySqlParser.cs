@@ -36,7 +36,7 @@ namespace ZalveRia.Data.Parser
 
         protected override DataQuery GetSelectCondition(String sql, params Object[] parms)
         {
-            return new DataQuery { CommandText = "select {0} from {1} where {2}", Parameters = parms };
+            return new DataQuery { CommandText = "select {0} from {1} where {2}" };
         }
 
         protected override DataQuery GetSelectCondition(Int32 skip, Int32 take)
