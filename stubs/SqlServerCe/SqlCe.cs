@@ -17,7 +17,8 @@ namespace System.Data.SqlServerCe
 
         public override SqliteCommand CreateCommand()
         {
-            return new SqlCeCommand { Connection = this };
+            // Carries the connection's pending transaction, as SQLite's own COMMIT and ROLLBACK need.
+            return new SqlCeCommand { Connection = this, Transaction = base.CreateCommand().Transaction };
         }
     }
 

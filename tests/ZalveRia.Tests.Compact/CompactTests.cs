@@ -1,6 +1,8 @@
+using System;
 using System.Linq;
 using Xunit;
 using ZalveRia.Data;
+using ZalveRia.Data.Transaction;
 using ZalveRia.Mapper;
 
 namespace ZalveRia.Tests.Compact
@@ -48,6 +50,41 @@ namespace ZalveRia.Tests.Compact
 
             Assert.True(mapper.Delete(query));
             Assert.Equal(0, mapper.Count(query));
+        }
+
+        [Fact]
+        public void CompactTransactionCommitsBothWritesOrRollsBothBackAndRethrows()
+        {
+            var query = new TopicInfo { Title = "compact-tran" };
+            SimpleMapper.Inject<TopicInfo>().Delete(query);
+            TransactionManager.Define()
+                .AddMethod(cmd => SimpleMapper.Inject<TopicInfo>().Use(cmd).Create(new TopicInfo { Title = "compact-tran", Posts = 1 }))
+                .AddMethod(cmd => SimpleMapper.Inject<TopicInfo>().Use(cmd).Create(new TopicInfo { Title = "compact-tran", Posts = 2 }))
+                .Commit();
+            Assert.Equal(2, SimpleMapper.Inject<TopicInfo>().Count(query));
+
+            var failed = Assert.Throws<InvalidOperationException>(() => TransactionManager.Define()
+                .AddMethod(cmd => SimpleMapper.Inject<TopicInfo>().Use(cmd).Create(new TopicInfo { Title = "compact-tran", Posts = 3 }))
+                .AddMethod(cmd => throw new InvalidOperationException("step failed"))
+                .Commit());
+            Assert.Equal("step failed", failed.Message);
+            Assert.Equal(2, SimpleMapper.Inject<TopicInfo>().Count(query));
+            SimpleMapper.Inject<TopicInfo>().Delete(query);
+        }
+
+        [Fact]
+        public void CompactSelectPageKeepsTheCallersOrderAndCountsAllRows()
+        {
+            var query = new TopicInfo { Title = "compact-order" };
+            var mapper = SimpleMapper.Inject<TopicInfo>();
+            mapper.Delete(query);
+            foreach (int posts in new[] { 2, 7, 5 })
+                mapper.Create(new TopicInfo { Title = "compact-order", Posts = posts });
+
+            var page = mapper.SelectPage(0, 2, "select * from Topic where Title=@t order by Posts desc", "compact-order");
+            Assert.Equal(new int?[] { 7, 5 }, page.Items.Select(t => t.Posts));
+            Assert.Equal(3, page.TotalItems);
+            mapper.Delete(query);
         }
 
         [Fact]

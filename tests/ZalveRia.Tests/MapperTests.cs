@@ -171,6 +171,10 @@ namespace ZalveRia.Tests
             Assert.Equal("select * from [Topic] where [Title]=@Title order by [ID] offset 10 rows fetch next 10 rows only", page[0].CommandText);
             Assert.Equal("select count(*) from (select * from [Topic] where [Title]=@Title) t", page[1].CommandText);
             Assert.Equal(new object[] { "t" }, page[1].Parameters);
+
+            var ordered = parser.GetPageCommand(0, 2, "select * from [Topic] where [Title]=@Title order by [Posts] desc", "t");
+            Assert.Equal("select * from [Topic] where [Title]=@Title order by [Posts] desc offset 0 rows fetch next 2 rows only", ordered[0].CommandText);
+            Assert.Equal("select count(*) from (select * from [Topic] where [Title]=@Title) t", ordered[1].CommandText);
         }
 
         [Fact]

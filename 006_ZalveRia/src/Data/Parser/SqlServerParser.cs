@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using ZalveRia.Data.Parser.Base;
 
 namespace ZalveRia.Data.Parser
@@ -61,12 +62,21 @@ namespace ZalveRia.Data.Parser
             return new DataQuery { CommandText = "delete from {0} where {1}" };
         }
 
+        /// <summary>
+        /// The SQL's own trailing ORDER BY, outside any parentheses.
+        /// </summary>
+        private static Regex rxTrailingOrderBy = new Regex(@"\s+order\s+by\s+(?:[^()]|\([^()]*\))+$", RegexOptions.IgnoreCase);
+
         protected override DataQuery[] GetPageCondition(Int64 page, Int64 itemsPerPage, String sql, params Object[] args)
         {
+            // The caller's order stays; the key's order is added only when the SQL has none. The
+            // count runs over the SQL without its order, which a subquery may not hold.
+            String order = rxTrailingOrderBy.Match(sql).Value;
+            String unordered = sql.Substring(0, sql.Length - order.Length);
             return new DataQuery[]
             {
-                new DataQuery { CommandText = sql + " order by " + GetOrderField() + " offset " + (page * itemsPerPage) + " rows fetch next " + itemsPerPage + " rows only", Parameters = args },
-                new DataQuery { CommandText = "select count(*) from (" + sql + ") t", Parameters = args }
+                new DataQuery { CommandText = unordered + (order.Length > 0 ? order : " order by " + GetOrderField()) + " offset " + (page * itemsPerPage) + " rows fetch next " + itemsPerPage + " rows only", Parameters = args },
+                new DataQuery { CommandText = "select count(*) from (" + unordered + ") t", Parameters = args }
             };
         }
     }
