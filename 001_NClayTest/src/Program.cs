@@ -16,14 +16,20 @@ namespace NClayTest
             // All console output from here goes to the log file. The flush and close at the end
             // write out what is still buffered; without them the log can end up incomplete.
             Console.SetOut(new System.IO.StreamWriter(@"c:\testorm.log"));
-            for (int i = 0; i < 5; i++)
+            try
             {
-                Console.WriteLine("=====Test " + i + "=======================");
+                for (int i = 0; i < 5; i++)
+                {
+                    Console.WriteLine("=====Test " + i + "=======================");
 
-                TestCRUDPerformance();
+                    TestCRUDPerformance();
+                }
             }
-            Console.Out.Flush();
-            Console.Out.Close();
+            finally
+            {
+                Console.Out.Flush();
+                Console.Out.Close();
+            }
         }
         public static void TestCRUDPerformance()
         {
@@ -97,8 +103,8 @@ namespace NClayTest
             {
                 foreach (OrderItem item in (DB.OrderItem.orderid == main.orderid).List<OrderItem>())
                 {
-                    totalmain += (double)item.amount;
-                    totalitem += (double)main.amount;
+                    totalmain += (double)main.amount;
+                    totalitem += (double)item.amount;
                     // This counts the details of each item rather than loading them, so it adds
                     // one extra query per item.
                     totaldetail += (DB.ItemDetail.orderitem == item.itemid).CountOf<ItemDetail>();

@@ -24,16 +24,23 @@ namespace ZalveRia
             Console.SetOut(sw);
 
             // Five rounds give repeated timings; every round recreates and deletes its own rows.
-            for (int i = 0; i < 5; i++)
+            try
             {
-                Console.WriteLine("=====Test " + i + "=======================");
-                TestCRUDPerformance();
+                for (int i = 0; i < 5; i++)
+                {
+                    Console.WriteLine("=====Test " + i + "=======================");
+                    TestCRUDPerformance();
+                }
             }
-            // Flushing before closing the file ensures buffered timing lines reach the log.
-            sw.Flush();
-            sw.Close();
-            outstr.Close();
-            Console.SetOut(oldOut);
+            finally
+            {
+                // Flushing before closing the file ensures buffered timing lines reach the log,
+                // also when a round throws.
+                sw.Flush();
+                sw.Close();
+                outstr.Close();
+                Console.SetOut(oldOut);
+            }
         }
 
         public static void TestCRUDPerformance()
@@ -108,8 +115,8 @@ namespace ZalveRia
             Console.WriteLine("test typed query performance use: {0} ms", span.TotalMilliseconds);
 
             var orders = mapperorder.Select();
-            // Nullable so that adding the nullable amount values below type-checks; .Value throws
-            // if a stored amount is null.
+            // Nullable so that adding the nullable amount and quantity values below type-checks;
+            // .Value throws if a stored value is null.
             double? amount = 0;
             double? productquantity = 0;
             int detailcount = 0;
@@ -119,7 +126,7 @@ namespace ZalveRia
                 foreach (var orderitem in mapperorderitem.Select(new OrderItem { orderid = order.orderid }))
                 {
                     amount += (double)orderitem.amount.Value;
-                    productquantity += (double)order.amount.Value;
+                    productquantity += (double)orderitem.quantity.Value;
                     detailcount += mapperitemdetail.Count(new ItemDetail { orderitem = orderitem.itemid });
                 }
             }

@@ -27,6 +27,8 @@ namespace ZalveRia.Message.Redis
                     else
                         client = new RedisClient(this.connectionString.Host, this.connectionString.Port.Value);
                 }
+                else if (this.connectionString.Password != null)
+                    client = new RedisClient(this.connectionString.Host, 6379, this.connectionString.Password);
                 else
                     client = new RedisClient(this.connectionString.Host);
             }

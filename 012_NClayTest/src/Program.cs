@@ -17,18 +17,24 @@ namespace NClayTest
              // open until the end of Main.
              Console.SetOut(new System.IO.StreamWriter("c:\\" + AppDomain.CurrentDomain.FriendlyName + "testorm.log"));
           
-             for (int index = 0; index < 5; index++)
+             try
              {
+                 for (int index = 0; index < 5; index++)
+                 {
 
-                 Console.WriteLine("===== " + AppDomain.CurrentDomain.FriendlyName + " Test " + index + " =======================");
+                     Console.WriteLine("===== " + AppDomain.CurrentDomain.FriendlyName + " Test " + index + " =======================");
 
-                 TestCRUDPerformance();
+                     TestCRUDPerformance();
          
+                 }
              }
-             // The writer buffers its output. Without the flush and close, the last timings may
-             // never reach the file.
-             Console.Out.Flush();
-             Console.Out.Close();
+             finally
+             {
+                 // The writer buffers its output. Without the flush and close, the last timings may
+                 // never reach the file, also when a round throws.
+                 Console.Out.Flush();
+                 Console.Out.Close();
+             }
         }
 
        

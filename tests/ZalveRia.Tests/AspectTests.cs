@@ -1,8 +1,10 @@
 using System;
+using System.Threading;
 using Xunit;
 using ZalveRia.CQRS.Publisher;
 using ZalveRia.Mapper;
 using ZalveRia.Mapper.Events;
+using ZalveRia.Utils;
 
 namespace ZalveRia.Tests
 {
@@ -29,10 +31,12 @@ namespace ZalveRia.Tests
                   .Before(MapperEvent.EntityUpdate, e => e.Cancel = true)
                   .Before(MapperEvent.EntityDelete, e => e.Cancel = true);
 
-            Assert.Equal(-1, mapper.Create(new TopicInfo { Title = "aspect-new" }));
+            Assert.Equal(-1, mapper.Create(new TopicInfo { Title = "aspect-new", Posts = 1 }));
             Assert.StartsWith("insert into `Topic`", seen.Query.CommandText);
             Assert.Null(seen.PrimaryFields["ID"]);
             Assert.Equal("aspect-new", seen.EntityFields["Title"]);
+            var copy = (ReadonlyOrderedDictionary<object>)((ICloneable)seen.EntityFields).Clone();
+            Assert.Equal(1, copy["Posts"]);
             Assert.False(mapper.Update(new TopicInfo { ID = id, Title = "aspect-changed" }));
             Assert.False(mapper.Delete(new TopicInfo { ID = id }));
 
@@ -50,6 +54,7 @@ namespace ZalveRia.Tests
                   .AfterFinally(MapperEvent.EntityDelete, e => final = e.AffectedRows);
 
             Assert.True(mapper.Delete(new TopicInfo { ID = id }));
+            Assert.True(SpinWait.SpinUntil(() => returned != -1 && final != -1, 5000));
             Assert.Equal(1, returned);
             Assert.Equal(1, final);
         }
@@ -64,9 +69,11 @@ namespace ZalveRia.Tests
             Exception caught = null;
             mapper.AfterThrowing(MapperEvent.EntityCreate, e => caught = e.Exception);
             Assert.Equal(-1, mapper.Create(new TopicInfo { ID = id, Title = "duplicate key" }));
-            Assert.NotNull(caught);
+            Assert.True(SpinWait.SpinUntil(() => caught != null, 5000));
 
             Assert.ThrowsAny<Exception>(() => mapper.Update(new TopicInfo { ID = id, Title = new string('x', 300) }));
+            mapper.AfterThrowing(MapperEvent.EntityUpdate, e => { });
+            Assert.False(mapper.Update(new TopicInfo { ID = id, Title = new string('x', 300) }));
         }
 
         [Fact]

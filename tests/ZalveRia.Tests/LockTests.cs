@@ -16,6 +16,8 @@ namespace ZalveRia.Tests
             Assert.True(first.Enter());
             Assert.False(second.Enter());
             Assert.Equal("alice", second.HeldOwner);
+            second.Exit();
+            Assert.Equal("alice", second.HeldOwner);
             first.Exit();
             Assert.True(second.Enter());
             second.Exit();

@@ -59,6 +59,7 @@ namespace ZalveRia.Tests
             Assert.Equal(3, mapper.Count(query));
             Assert.Equal(new int?[] { 1, 2, 3 }, mapper.Select(query).Select(t => t.Posts));
             Assert.Equal(new int?[] { 3, 2, 1 }, mapper.OrderByDescending(query, "Posts").Select(t => t.Posts));
+            Assert.Equal(new int?[] { 3, 2, 1 }, mapper.OrderByDescending(query, "Title,Posts").Select(t => t.Posts));
             Assert.Equal(new int?[] { 1, 2, 3 }, mapper.OrderBy("posts").Select(t => t.Posts));
             Assert.All(mapper.Select(query, "ID,Title"), t => Assert.Null(t.Posts));
             Assert.Equal(3, mapper.Select("select * from Topic where Title=?t", "mapper-test").Count);
@@ -202,6 +203,7 @@ namespace ZalveRia.Tests
                 {
                     Topics().Use(cmd).Create(new TopicInfo { Title = "tx-rollback" });
                     SimpleMapper.Inject<TopicPostInfo>().Use(cmd).Create(new TopicPostInfo { Title = "tx-rollback" });
+                    AspectMapper.Inject<TopicInfo>().Use(cmd).Create(new TopicInfo { Title = "tx-rollback" });
                 })
                 .AddMethod(cmd => throw new InvalidOperationException())
                 .Commit());

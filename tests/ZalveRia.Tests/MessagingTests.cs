@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 using ZalveRia.Aspect;
 using ZalveRia.CQRS;
+using ZalveRia.CQRS.Publisher;
 using ZalveRia.CQRS.Subscriber.Generic;
 using ZalveRia.Mapper.Commands;
 using ZalveRia.Mapper.Events;
@@ -15,6 +17,11 @@ namespace ZalveRia.Tests
     {
         public PingCommand(string commandName) : base(commandName) { }
         public int Seen { get; set; }
+    }
+
+    public class Pong : AsyncMessage
+    {
+        public Pong() : base("pong") { }
     }
 
     public class AsyncPingCommand : AsyncCommand
@@ -50,7 +57,7 @@ namespace ZalveRia.Tests
         }
 
         [Fact]
-        public void EndpointRunsAnItemOfTheOtherMessageTypeInTheBackground()
+        public void EndpointRunsAsyncItemsInTheBackgroundAndSyncItemsInline()
         {
             var endpoint = MessageBus.NewEndpoint();
             var release = new ManualResetEventSlim();
@@ -62,6 +69,11 @@ namespace ZalveRia.Tests
             release.Set();
             Assert.True(done.Wait(5000));
             Assert.NotEqual(Environment.CurrentManagedThreadId, thread);
+
+            int inline = 0;
+            endpoint.On("pong", new Action<Pong>(m => inline = Environment.CurrentManagedThreadId), EMessageType.Sync);
+            endpoint.Send(new Pong());
+            Assert.Equal(Environment.CurrentManagedThreadId, inline);
         }
 
         [Fact]
@@ -89,6 +101,22 @@ namespace ZalveRia.Tests
             release.Set();
             Assert.True(done.Wait(5000));
             Assert.NotEqual(Environment.CurrentManagedThreadId, thread);
+        }
+
+        [Fact]
+        public void BusSendsTheHandlersItHadWhileAnotherThreadAddsOne()
+        {
+            var bus = EventManager.Define();
+            var sending = new ManualResetEventSlim();
+            var added = new ManualResetEventSlim();
+            bus.On("Tests_Race", new Action<PingCommand>(c => { sending.Set(); added.Wait(5000); }));
+            bus.On("Tests_Race", new Action<PingCommand>(c => c.Seen++));
+            var writer = Task.Run(() => { sending.Wait(5000); bus.On("Tests_Race", new Action<PingCommand>(c => c.Seen++)); added.Set(); });
+
+            var command = new PingCommand("Tests_Race");
+            bus.Send(command);
+            writer.Wait();
+            Assert.Equal(1, command.Seen);
         }
 
         [Fact]

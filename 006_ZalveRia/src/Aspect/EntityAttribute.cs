@@ -18,7 +18,7 @@ namespace ZalveRia.Aspect
         }
 
         public EntityAttribute(String tableName, EJoinMethodBase joinMethod, String joinTarget)
-            : this(tableName, joinMethod, null, joinTarget)
+            : this(tableName, joinMethod, "", joinTarget)
         {
         }
 

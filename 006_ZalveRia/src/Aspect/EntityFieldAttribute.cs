@@ -25,7 +25,7 @@ namespace ZalveRia.Aspect
         }
 
         public EntityFieldAttribute(ESelectMethodBase selectMethod)
-            : this(selectMethod, null)
+            : this(selectMethod, "")
         {
         }
 

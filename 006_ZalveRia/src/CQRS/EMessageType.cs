@@ -1,7 +1,7 @@
 namespace ZalveRia.CQRS
 {
     /// <summary>
-    /// A handler runs inline only when its type matches the message's.
+    /// A handler runs inline when its type, or the message's when it has none, is Sync.
     /// </summary>
     public enum EMessageType
     {

@@ -59,19 +59,24 @@ namespace ZalveRia.CQRS
 
         public void Send(IMessage message)
         {
-            this.GetHandlers(message.MessageName).ForEach(handler => handler.Send(message));
+            List<MessageHandler> handlers;
+            lock (this.messageHandlers)
+                handlers = new List<MessageHandler>(this.GetHandlers(message.MessageName));
+            handlers.ForEach(handler => handler.Send(message));
         }
 
         public List<MessageHandler> GetHandlers(string messageName)
         {
             List<MessageHandler> handlers;
-            this.messageHandlers.TryGetValue(messageName, out handlers);
+            lock (this.messageHandlers)
+                this.messageHandlers.TryGetValue(messageName, out handlers);
             return handlers ?? new List<MessageHandler>();
         }
 
         public bool HasHandler(string messageName)
         {
-            return this.messageHandlers.ContainsKey(messageName);
+            lock (this.messageHandlers)
+                return this.messageHandlers.ContainsKey(messageName);
         }
     }
 }

@@ -105,6 +105,8 @@ namespace ZalveRia.Mapper
             GetEntityKeyValues(out ReadonlyOrderedDictionary keys, out ReadonlyOrderedDictionary values);
 
             var cmd = this.mapperCommand.GetInsertCommand();
+            // The caller's command from Use carries its connection and transaction.
+            if (this.cmd != null) cmd.Command = this.cmd;
             // 创建实体执行前事件
             var eBefore = new BeforeSubmitEvent("BeforeSubmitCommand_" + MapperEvent.EntityCreate, cmd, keys, values);
             // Before handlers run before any database call and can set Cancel to skip the write
@@ -153,6 +155,7 @@ namespace ZalveRia.Mapper
             GetEntityKeyValues(out ReadonlyOrderedDictionary keys, out ReadonlyOrderedDictionary values);
 
             var cmd = this.mapperCommand.GetUpdateCommand();
+            if (this.cmd != null) cmd.Command = this.cmd;
             // 更新实体执行前事件
             var eBefore = new BeforeSubmitEvent("BeforeSubmitCommand_" + MapperEvent.EntityUpdate, cmd, keys, values);
             eventBus.Send(eBefore);
@@ -198,6 +201,7 @@ namespace ZalveRia.Mapper
             GetEntityKeyValues(out ReadonlyOrderedDictionary keys, out ReadonlyOrderedDictionary values);
 
             var cmd = mapperCommand.GetDeleteCommand();
+            if (this.cmd != null) cmd.Command = this.cmd;
             // 删除实体执行前事件
             var eBefore = new BeforeSubmitEvent("BeforeSubmitCommand_" + MapperEvent.EntityDelete, cmd, keys, values);
             eventBus.Send(eBefore);

@@ -311,13 +311,8 @@ namespace ZalveRia.Mapper
         {
             fields = GetOrderByFields(fields);
             var cmdSelect = this.mapperCommand.GetSelectCommand();
-            cmdSelect.CommandText += " order by " + fields;
-            // Same rule as OrderBy: descending is applied only to a single field given without a
-            // direction.
-            if (!rxOrderBy.IsMatch(fields))
-            {
-                cmdSelect.CommandText += " desc";
-            }
+            // Every field given without a direction is sorted descending.
+            cmdSelect.CommandText += " order by " + string.Join(",", fields.Split(',').Select(d => rxOrderBy.IsMatch(d) ? d : d + " desc"));
             return DataProvider.GetInstance().ExecuteDataTable(cmdSelect).GetEntityList<T>(this);
         }
 
@@ -360,12 +355,11 @@ namespace ZalveRia.Mapper
         public T FirstOrDefault() => Take(1).FirstOrDefault();
 
         /// <summary>
-        /// Fetches only one row, so Single never sees a second match and does not throw for
-        /// duplicates.
+        /// Fetches up to two rows, so a second match makes Single throw.
         /// </summary>
-        public T Single() => Take(1).Single();
+        public T Single() => Take(2).Single();
 
-        public T SingleOrDefault() => Take(1).SingleOrDefault();
+        public T SingleOrDefault() => Take(2).SingleOrDefault();
 
         public List<T> Take(int count) => Fetch(null, count);
 

@@ -52,13 +52,12 @@ namespace ZalveRia.Utils
         ReadonlyOrderedDictionary<T> ICloneable<ReadonlyOrderedDictionary<T>>.Clone()
         {
             var listClone = new KeyValuePair<string, T>[this.Items.Count];
-            // The clone strategy is picked once from the first non-null value and applied to every
-            // item; with no non-null value, items are copied as is.
-            var cloneMethod = getCloneMethod(this.values.Where(d => d != null).FirstOrDefault());
+            // The clone strategy is picked for each value; a null or uncloneable value is copied as
+            // is.
             for (var i = 0; i < listClone.Length; i++)
             {
                 var src = this.Items[i];
-                listClone[i] = new KeyValuePair<string, T>(src.Key, cloneMethod(src.Value));
+                listClone[i] = new KeyValuePair<string, T>(src.Key, getCloneMethod(src.Value)(src.Value));
             }
             return new ReadonlyOrderedDictionary<T>(listClone);
         }

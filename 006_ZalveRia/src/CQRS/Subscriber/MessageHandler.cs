@@ -35,7 +35,7 @@ namespace ZalveRia.CQRS.Subscriber
 
         /// <summary>
         /// Dependencies run first, ascending by level; an item runs inline when its type (or the
-        /// message's, when it has none) is the message's, else in the background.
+        /// message's, when it has none) is Sync, else in the background.
         /// </summary>
         protected virtual void ApplyMessage(IMessage message, MessageHandlerItem handlerItem)
         {
@@ -43,7 +43,7 @@ namespace ZalveRia.CQRS.Subscriber
                 this.ApplyMessage(message, dep);
 
             EMessageType t = (handlerItem.MessageType ?? message.MessageType);
-            if (message.MessageType == t)
+            if (t == EMessageType.Sync)
                 handlerItem.CallbackFunc.DynamicInvoke(message);
             else
                 Task.Run(() => handlerItem.CallbackFunc.DynamicInvoke(message));

@@ -230,9 +230,9 @@ namespace ZalveRia.Data.Parser
 
                 DataQuery query = GetSelectCondition(sql, parms);
                 query.CommandText = String.Format(query.CommandText, sql, GetQueryTable(), whereString);
-                // Other text is treated as a select list; when the caller gives no parameters, the
-                // entity condition's values are used instead.
-                query.Parameters = (parms == null || parms.Length == 0) ? parameters : parms;
+                // Other text is treated as a select list; the caller's parameters come first, as the
+                // list comes before the entity condition, whose values follow.
+                query.Parameters = (parms == null || parms.Length == 0) ? parameters : parms.Concat(parameters).ToArray();
                 return query;
             }
         }

@@ -110,7 +110,7 @@ namespace ZalveRia.Mapper.Base
         /// Set only on copies made by Use; when null, writes run with the command exactly as the
         /// parser built it.
         /// </summary>
-        IDbCommand cmd = null;
+        protected IDbCommand cmd = null;
 
         /// <summary>
         /// 创建当前映射对象实体

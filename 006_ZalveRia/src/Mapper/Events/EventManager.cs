@@ -63,8 +63,8 @@ namespace ZalveRia.Mapper.Events
         }
 
         /// <summary>
-        /// Adding a handler twice makes it run twice. The lock guards writers only: Send and
-        /// GetHandlers read without it.
+        /// Adding a handler twice makes it run twice. Readers take the same lock, and Send runs a
+        /// copy of the handler list.
         /// </summary>
         public void On(string commandName, Delegate commandHandler)
         {
@@ -80,22 +80,29 @@ namespace ZalveRia.Mapper.Events
         public List<Delegate> GetHandlers(string commandName)
         {
             List<Delegate> handlers;
-            this.eventHandlers.TryGetValue(commandName, out handlers);
+            lock (this.eventHandlers)
+                this.eventHandlers.TryGetValue(commandName, out handlers);
             // An unknown command gives a fresh empty list, so changes to that list are not kept.
             return handlers ?? new List<Delegate>();
         }
 
         public bool HasHandler(string commandName)
         {
-            return this.eventHandlers.ContainsKey(commandName);
+            lock (this.eventHandlers)
+                return this.eventHandlers.ContainsKey(commandName);
         }
 
         public void Send(ICommand command)
         {
-            if (!this.eventHandlers.Keys.Contains(command.CommandName))
-                return;
+            List<Delegate> handlers;
+            lock (this.eventHandlers)
+            {
+                if (!this.eventHandlers.Keys.Contains(command.CommandName))
+                    return;
+                handlers = new List<Delegate>(this.eventHandlers[command.CommandName]);
+            }
 
-            this.eventHandlers[command.CommandName].ForEach(
+            handlers.ForEach(
                 (Delegate d) =>
                 {
                     if (command.CommandType == CommandType.Sync)

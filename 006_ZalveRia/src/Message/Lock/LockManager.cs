@@ -53,11 +53,13 @@ namespace ZalveRia.Message.Lock
         }
 
         /// <summary>
-        /// Deletes the key without checking Owner, so any caller can release another owner's lock.
+        /// Deletes the key only while this Owner holds it, so no caller releases another owner's
+        /// lock.
         /// </summary>
         public void Exit()
         {
-            client.Del(LockKey);
+            if (HeldOwner == Owner)
+                client.Del(LockKey);
         }
     }
 }

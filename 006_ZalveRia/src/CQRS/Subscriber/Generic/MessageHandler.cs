@@ -24,9 +24,10 @@ namespace ZalveRia.CQRS.Subscriber.Generic
             foreach (MessageHandlerItem dep in handlerItem.dependsOn.OrderBy(d => (int)d.MessageLevel))
                 this.ApplyMessage(message, dep);
 
-            // An item with no MessageType of its own follows the message's, so it runs inline.
+            // An item with no MessageType of its own follows the message's; a Sync item runs
+            // inline, an Async one in the background.
             EMessageType t = (handlerItem.MessageType ?? message.MessageType);
-            if (message.MessageType == t)
+            if (t == EMessageType.Sync)
             {
                 ((Action<T>)(handlerItem.CallbackFunc))((T)message);
             }

@@ -28,7 +28,7 @@ namespace ZalveRia.CQRS.Subscriber.Generic
         public MessageHandlerItem(Action<T> callbackFunc, params MessageHandlerItem[] handlerItems)
             : base(callbackFunc, handlerItems) { }
         /// <summary>
-        /// A messageType different from the message's makes the callback run in the background.
+        /// An Async messageType makes the callback run in the background, a Sync one inline.
         /// </summary>
         public MessageHandlerItem(Action<T> callbackFunc, EMessageType messageType, params MessageHandlerItem[] handlerItems)
             : base(callbackFunc, messageType, handlerItems) { }
