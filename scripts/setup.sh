@@ -32,7 +32,7 @@ GRANT ALL ON zalveria.* TO 'zalveria'@'localhost';
 GRANT ALL ON zalveria.* TO 'zalveria'@'127.0.0.1';
 FLUSH PRIVILEGES;
 SQL
-mysql -uroot zalveria < 007_ZalveRiaData/sql/ZalveRia.mysql.sql
+mysql -uroot zalveria < src/ZalveRia.Data/sql/ZalveRia.mysql.sql
 
 mkdir -p /var/lib/zalveria
 sqlite3 /var/lib/zalveria/ZalveRia.sdf < stubs/SqlServerCe/ZalveRia.sql

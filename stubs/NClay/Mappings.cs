@@ -1,5 +1,5 @@
 // Stand-in for NClay's mapping types (NClay.Data.Mappings), written only from the calls of
-// 011_NClay's model and the NClay benchmark programs: table and column attributes, table
+// NClay.Model and the NClay benchmark programs: table and column attributes, table
 // descriptors with inner joins, and typed fields that make query expressions.
 using System;
 using System.Collections.Generic;
