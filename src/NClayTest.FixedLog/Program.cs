@@ -33,16 +33,16 @@ namespace NClayTest
         }
         public static void TestCRUDPerformance()
         {
-            var connext = new Expression();
+            var exp = new Expression();
             Product prod = new Product();
             prod.code = "CAR001";
             Customer customer = new Customer();
-            List<Guid> pis = new List<Guid>();
+            List<Guid> orderids = new List<Guid>();
             // Clearing all three tables at the start of each round means the counts printed at the
             // end only cover this round's rows.
-            connext.Delete<Orders>();
-            connext.Delete<OrderItem>();
-            connext.Delete<ItemDetail>();
+            exp.Delete<Orders>();
+            exp.Delete<OrderItem>();
+            exp.Delete<ItemDetail>();
             DateTime time1 = DateTime.Now;
            
             // Each round inserts 20 orders, 200 items (20 × 10) and 2000 details (200 × 10).
@@ -52,7 +52,7 @@ namespace NClayTest
                 main.orderid = Guid.NewGuid();
                 // These keys are looked up by index in the later load, update and delete loops.
                 // Each of those loops runs 20 times, so the list must hold at least 20 entries.
-                pis.Add(main.orderid);
+                orderids.Add(main.orderid);
                 main.amount = 100;
                 main.orderdate = DateTime.Today;
                 // The format "000" pads the number to three digits, giving PI_000 to PI_019.
@@ -95,7 +95,7 @@ namespace NClayTest
             Console.WriteLine("test typed query performance use: {0} ms", span.TotalMilliseconds);
 
             time1 = DateTime.Now;
-            var mains = connext.List<Orders>();
+            var mains = exp.List<Orders>();
             double? totalmain = 0;
             double? totalitem = 0;
             int totaldetail = 0;
@@ -117,7 +117,7 @@ namespace NClayTest
             time1 = DateTime.Now;
             for (int i = 0; i < 20; i++)
             {
-                Orders main = DaoContext.Load<Orders>(pis[i]);
+                Orders main = DaoContext.Load<Orders>(orderids[i]);
             }
             span = DateTime.Now - time1;
             Console.WriteLine("test load performance use: {0} ms", span.TotalMilliseconds);
@@ -126,7 +126,7 @@ namespace NClayTest
             time1 = DateTime.Now;
             for (int i = 0; i < 20; i++)
             {
-                Orders main = DaoContext.Load<Orders>(pis[i]);
+                Orders main = DaoContext.Load<Orders>(orderids[i]);
                 main.amount = 200;
                 DaoContext.Edit(main);
             }
@@ -136,7 +136,7 @@ namespace NClayTest
             time1 = DateTime.Now;
             for (int i = 0; i < 20; i++)
             {
-                Orders main = DaoContext.Load<Orders>(pis[i]);
+                Orders main = DaoContext.Load<Orders>(orderids[i]);
                 main.amount = 200;
                 DaoContext.Edit(main);
             }
@@ -147,7 +147,7 @@ namespace NClayTest
             time1 = DateTime.Now;
             for (int i = 0; i < 20; i++)
             {
-                var filter = (DB.Orders.orderid == pis[i]);
+                var filter = (DB.Orders.orderid == orderids[i]);
                 // Details have no order key, so they are matched through a nested subquery from
                 // detail to item to order. They must be deleted while their items and orders still
                 // exist, or the subquery matches nothing.
@@ -161,11 +161,11 @@ namespace NClayTest
 
             // Every inserted order key is in the list, so these counts show what is left after the
             // deletes.
-            var totalcount = connext.List<Orders>();
+            var totalcount = exp.List<Orders>();
             Console.WriteLine(totalcount.Count);
-            var totalcount1 = connext.List<OrderItem>();
+            var totalcount1 = exp.List<OrderItem>();
             Console.WriteLine(totalcount1.Count);
-            var totalcount2 = connext.List<ItemDetail>();
+            var totalcount2 = exp.List<ItemDetail>();
             Console.WriteLine(totalcount2.Count);
             Console.WriteLine("test delete performance use: {0} ms", span.TotalMilliseconds);
         }

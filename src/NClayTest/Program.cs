@@ -59,17 +59,17 @@ namespace NClayTest
             //create a orders
             for (int i = 0; i < size; i++)
             {
-                Orders foder = new Orders();
+                Orders order = new Orders();
              
-                foder.orderid = Guid.NewGuid();
-                orders.Add(foder.orderid);
-                foder.amount = 100;
-                foder.orderdate = DateTime.Today;
+                order.orderid = Guid.NewGuid();
+                orders.Add(order.orderid);
+                order.amount = 100;
+                order.orderdate = DateTime.Today;
                 // The three-digit format gives order numbers from "PI_000" to "PI_019".
-                foder.orderno = "PI_" + i.ToString("000");
-                foder.remark = "description";
-                foder.customer = firstCustomer.id;
-                foder.createddatetime = DateTime.Now;
+                order.orderno = "PI_" + i.ToString("000");
+                order.remark = "description";
+                order.customer = firstCustomer.id;
+                order.createddatetime = DateTime.Now;
                 for (int j = 0; j <  10; j++)
                 {
                     OrderItem item = new OrderItem();
@@ -77,7 +77,7 @@ namespace NClayTest
                     item.amount = 100;
                     item.product = product.code;
                     item.quantity = 10;
-                    item.orderid = foder.orderid;
+                    item.orderid = order.orderid;
                     DaoContext.Add(item);
                     for (int k = 0; k < 10; k++)
                     {
@@ -89,7 +89,7 @@ namespace NClayTest
                     }
 
                 }
-                DaoContext.Add(foder);
+                DaoContext.Add(order);
             }
             TimeSpan ts = DateTime.Now - dt;
             Console.WriteLine("test insert performance use: {0} ms", ts.TotalMilliseconds);
@@ -104,18 +104,18 @@ namespace NClayTest
             Console.WriteLine("test typed query performance use: {0} ms", ts.TotalMilliseconds);
             dt = DateTime.Now;
             int count=0;
-            IList<Orders> foders = exp.List<Orders>();
+            IList<Orders> orderList = exp.List<Orders>();
             double? sum = 0;
             double? sum2 = 0;
             // If only this run's rows are present, `count` ends as 20×10×10 = 2000. `sum` and
             // `sum2` each total 200 amounts of 100.
-            foreach (Orders foder in foders)
+            foreach (Orders order in orderList)
             {
-                IList<OrderItem> items = (DB.OrderItem.orderid == foder.orderid).List<OrderItem>();
+                IList<OrderItem> items = (DB.OrderItem.orderid == order.orderid).List<OrderItem>();
                 foreach (OrderItem item in items)
                 {
                     sum += (double)item.amount;
-                    sum2 += (double)foder.amount;
+                    sum2 += (double)order.amount;
                     count += (DB.ItemDetail.orderitem == item.itemid).CountOf<ItemDetail>();
                 }
             }
@@ -126,25 +126,25 @@ namespace NClayTest
             {
                 // `orders[i]` assumes the list holds exactly `size` ids in insert order. Changing
                 // `size` after the insert loop would break this indexing.
-                Orders foder =DaoContext.Load<Orders>(orders[i]);
+                Orders order =DaoContext.Load<Orders>(orders[i]);
             }
             ts = DateTime.Now - dt;
             Console.WriteLine("test load performance use: {0} ms", ts.TotalMilliseconds);
             dt = DateTime.Now;
             for (int i = 0; i < size; i++)
             {
-                Orders foder = DaoContext.Load<Orders>(orders[i]);
-                foder.amount = 200;
-                DaoContext.Edit(foder);
+                Orders order = DaoContext.Load<Orders>(orders[i]);
+                order.amount = 200;
+                DaoContext.Edit(order);
             }
             ts = DateTime.Now - dt;
             Console.WriteLine("test update all fields performance use: {0} ms", ts.TotalMilliseconds);
             dt = DateTime.Now;
             for (int i = 0; i < size; i++)
             {
-                Orders foder = DaoContext.Load<Orders>(orders[i]);
-                foder.amount = 200;
-                DaoContext.Edit(foder);
+                Orders order = DaoContext.Load<Orders>(orders[i]);
+                order.amount = 200;
+                DaoContext.Edit(order);
             }
             ts = DateTime.Now - dt;
             Console.WriteLine("test update dirty fields performance use: {0} ms", ts.TotalMilliseconds);
@@ -156,16 +156,16 @@ namespace NClayTest
             // and orphaned rows would remain.
             for (int i = 0; i < size; i++)
             {
-                Expression condtion = DB.Orders.orderid == orders[i];
+                Expression condition = DB.Orders.orderid == orders[i];
                 DaoContext.Delete<ItemDetail>(DB.ItemDetail.orderitem.ToObjectField()
                     .In(DB.OrderItem, DB.OrderItem.itemid.ToObjectField(),
                      DB.OrderItem.orderid.ToObjectField()
                     .In(DB.Orders, DB.Orders.orderid.ToObjectField(),
-                     condtion)));
+                     condition)));
                 DaoContext.Delete<OrderItem>(DB.OrderItem.orderid.ToObjectField()
                                     .In(DB.Orders, DB.Orders.orderid.ToObjectField(),
-                                     condtion));
-                condtion.Delete<Orders>();
+                                     condition));
+                condition.Delete<Orders>();
             }
             // The timer stops before the counts below, so the checks are not included in the
             // delete timing. After a full run each count should print 0.

@@ -63,39 +63,39 @@ namespace ZalveRia
             DateTime dt = DateTime.Now;
             // Each round inserts 20 orders, each with 10 items of 10 details: 20 + 200 + 2000 =
             // 2220 rows.
-            int pages = 20;
-            for (int i = 0; i < pages; i++)
+            int size = 20;
+            for (int i = 0; i < size; i++)
             {
-                Orders o1 = new Orders();
-                o1.orderid = Guid.NewGuid();
-                orderids.Add(o1.orderid);
-                o1.amount = 100;
-                o1.orderdate = DateTime.Today;
-                o1.orderno = "PI_" + i.ToString("000");
-                o1.remark = "description";
-                o1.customer = customer.id;
-                o1.createddatetime = DateTime.Now;
+                Orders order = new Orders();
+                order.orderid = Guid.NewGuid();
+                orderids.Add(order.orderid);
+                order.amount = 100;
+                order.orderdate = DateTime.Today;
+                order.orderno = "PI_" + i.ToString("000");
+                order.remark = "description";
+                order.customer = customer.id;
+                order.createddatetime = DateTime.Now;
 
                 for (int j = 0; j < 10; j++)
                 {
-                    OrderItem oi1 = new OrderItem();
-                    oi1.itemid = Guid.NewGuid();
-                    oi1.amount = 100;
-                    oi1.product = product.code;
-                    oi1.quantity = 10;
-                    oi1.orderid = o1.orderid;
-                    mapperorderitem.Create(oi1);
+                    OrderItem item = new OrderItem();
+                    item.itemid = Guid.NewGuid();
+                    item.amount = 100;
+                    item.product = product.code;
+                    item.quantity = 10;
+                    item.orderid = order.orderid;
+                    mapperorderitem.Create(item);
 
                     for (int k = 0; k < 10; k++)
                     {
-                        var detail = new ItemDetail { detailid = Guid.NewGuid(), remark="nothing at all", orderitem=oi1.itemid};
+                        var detail = new ItemDetail { detailid = Guid.NewGuid(), remark="nothing at all", orderitem=item.itemid};
                         mapperitemdetail.Create(detail);
                     }
                 }
 
                 // The order is created after its items and details, so every child row exists
                 // before its parent row.
-                mapperorder.Create(o1);
+                mapperorder.Create(order);
             }
 
             TimeSpan span = DateTime.Now - dt;
@@ -103,7 +103,7 @@ namespace ZalveRia
 
             //  typed select
             dt = DateTime.Now;
-            for (var i = 0; i < pages; i++)
+            for (var i = 0; i < size; i++)
             {
                 var result = mapperorder.Select<OrderView>("select o.* from Orders o\r\n" + 
                     "                                                        inner join OrderItem oi on o.orderid=oi.orderid\r\n" +
@@ -135,7 +135,7 @@ namespace ZalveRia
             
             dt = DateTime.Now;
 
-            for (int i = 0; i < pages; i++)
+            for (int i = 0; i < size; i++)
             {
                 var order = mapperorder.First(new Orders { orderid = orderids[i] });
             }
@@ -143,11 +143,11 @@ namespace ZalveRia
             Console.WriteLine("test load performance use: {0} ms", span.TotalMilliseconds);
 
             dt = DateTime.Now;
-            for (int i = 0; i < pages; i++)
+            for (int i = 0; i < size; i++)
             {
-                Orders o1 = mapperorder.First(new Orders { orderid = orderids[i] });
-                o1.amount = 200;
-                mapperorder.Update(o1);
+                Orders order = mapperorder.First(new Orders { orderid = orderids[i] });
+                order.amount = 200;
+                mapperorder.Update(order);
             }
 
             span = DateTime.Now - dt;
@@ -156,11 +156,11 @@ namespace ZalveRia
             // The code matches the all-fields step; only the log label differs, and the amount is
             // already 200, so the mapper is given an unchanged value.
             dt = DateTime.Now;
-            for (int i = 0; i < pages; i++)
+            for (int i = 0; i < size; i++)
             {
-                Orders o1 = mapperorder.First(new Orders { orderid = orderids[i] });
-                o1.amount = 200;
-                mapperorder.Update(o1);
+                Orders order = mapperorder.First(new Orders { orderid = orderids[i] });
+                order.amount = 200;
+                mapperorder.Update(order);
             }
 
             span = DateTime.Now - dt;
@@ -176,7 +176,7 @@ namespace ZalveRia
             // Same switch for OrderItem.orderid, so deletion by order id goes through the orders
             // table.
             mapperorderitem.EntityFieldInfos["orderid"].SelectMethod = ZalveRia.Aspect.ESelectMethod.CustomMethod("{0} in (select orderid from orders where orderid={1})");
-            for (int i = 0; i < pages; i++)
+            for (int i = 0; i < size; i++)
             {
                 // Children are deleted before their order because the subqueries above look the
                 // order up in the orders table; deleting the order first would leave its items and
