@@ -1,5 +1,5 @@
 #!/usr/bin/env bash
-# Installs and starts the local services the jobs need: MariaDB (database zalveria, user
+# Installs and starts the local services that the programs and tests need: MariaDB (database zalveria, user
 # zalveria), Redis on localhost:6379, and the SQL Server Compact stand-in's SQLite file.
 # Safe to run again.
 set -e

@@ -30,11 +30,11 @@ namespace TorriFen.Domain
         }
         public PostReplyResponseDTO Reply(PostReplyDTO item)
         {
-            PostReplyCommand rs=new PostReplyCommand("TopicEntity_Reply",this.ID,item);
+            PostReplyCommand command=new PostReplyCommand("TopicEntity_Reply",this.ID,item);
             // The reply is handled synchronously by the "TopicEntity_Reply" handler, which fills
             // ReplyData on this same command object.
-            EventManager.Bus.Send(rs);
-            return rs.ReplyData;
+            EventManager.Bus.Send(command);
+            return command.ReplyData;
         }
         private List<TopicPostInfo> _post;
         public List<TopicPostInfo> Post

@@ -1,4 +1,4 @@
--- MariaDB / MySQL tables of every job: the TorriFen forum and the CRUD benchmarks.
+-- MariaDB / MySQL tables of the TorriFen forum and the CRUD benchmarks.
 create table if not exists Topic (ID int not null auto_increment primary key, Title varchar(200), Posts int, FirstPostUser varchar(50), FirstPostUserID int, FirstPostTime datetime, LastPostUser varchar(50), LastPostUserID int, LastPostTime datetime, Views int) default charset=utf8mb4;
 create table if not exists TopicPost (ID int not null auto_increment primary key, Title varchar(200), Content text, Floor int, PostUser varchar(50), PostUserID int, PostTime datetime, TopicID int, key IX_TopicPost_TopicID (TopicID)) default charset=utf8mb4;
 create table if not exists Product (code varchar(50) not null primary key, name varchar(100)) default charset=utf8mb4;

@@ -140,12 +140,12 @@ namespace ZalveRia.Mapper
         public T Find(params object[] keyValues)
         {
             // Primary fields are taken in mapping order, which is the order keyValues must follow.
-            var finds = (from d in this.EntityFieldInfos where d.Value.IsPrimaryField == true select d).ToArray();
+            var primaryFields = (from d in this.EntityFieldInfos where d.Value.IsPrimaryField == true select d).ToArray();
             // Extra key values are ignored; missing ones leave those key properties at their
             // current values.
-            for (int i = 0; i < finds.Length && i < keyValues.Length; i++)
+            for (int i = 0; i < primaryFields.Length && i < keyValues.Length; i++)
             {
-                this[finds[i].Key] = keyValues[i];
+                this[primaryFields[i].Key] = keyValues[i];
             }
             return FirstOrDefault();
         }

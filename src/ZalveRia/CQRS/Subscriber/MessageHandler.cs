@@ -39,7 +39,7 @@ namespace ZalveRia.CQRS.Subscriber
         /// </summary>
         protected virtual void ApplyMessage(IMessage message, MessageHandlerItem handlerItem)
         {
-            foreach (MessageHandlerItem dep in handlerItem.dependsOn.OrderBy(d => (int)d.MessageLevel))
+            foreach (MessageHandlerItem dep in handlerItem.dependsOn.OrderBy(d => d.MessageLevel))
                 this.ApplyMessage(message, dep);
 
             EMessageType t = (handlerItem.MessageType ?? message.MessageType);

@@ -21,27 +21,27 @@ namespace ZalveRia.Mapper.Events
         static EventManager()
         {
             Bus = Define();
-            foreach (Assembly A in AppDomain.CurrentDomain.GetAssemblies())
+            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
             {
                 try
                 {
-                    foreach (Type T in A.GetTypes())
+                    foreach (Type type in assembly.GetTypes())
                     {
                         // Skips types in the ASP namespace.
-                        if (T.Namespace == "ASP")
+                        if (type.Namespace == "ASP")
                             continue;
 
                         #region 启用AOP机制自动注册切面Handler
-                        foreach (MethodInfo M in T.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
+                        foreach (MethodInfo method in type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
                         {
-                            var attrs = M.GetCustomAttributes(typeof(HandlerAttribute), false);
+                            var attrs = method.GetCustomAttributes(typeof(HandlerAttribute), false);
                             if (attrs == null || attrs.Length <= 0)
                                 continue;
 
                             // Only the first attribute is used, so one method registers for a single
                             // command.
                             var attr = attrs[0] as HandlerAttribute;
-                            Bus.On(attr.CommandName, TypeConverter.CreateDelegate(M));
+                            Bus.On(attr.CommandName, TypeConverter.CreateDelegate(method));
                         }
                         #endregion
                     }

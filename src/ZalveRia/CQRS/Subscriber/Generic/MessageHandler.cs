@@ -21,7 +21,7 @@ namespace ZalveRia.CQRS.Subscriber.Generic
         /// </summary>
         protected override void ApplyMessage(IMessage message, MessageHandlerItem handlerItem)
         {
-            foreach (MessageHandlerItem dep in handlerItem.dependsOn.OrderBy(d => (int)d.MessageLevel))
+            foreach (MessageHandlerItem dep in handlerItem.dependsOn.OrderBy(d => d.MessageLevel))
                 this.ApplyMessage(message, dep);
 
             // An item with no MessageType of its own follows the message's; a Sync item runs
